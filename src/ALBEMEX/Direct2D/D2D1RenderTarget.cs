@@ -36,7 +36,7 @@ namespace ALBEMEX.Direct2D
       var strokeStylePointer = null == strokeStyle ? IntPtr.Zero : strokeStyle.NativePointer;
       NativeHelper.CalliVoid(15, _nativePointer, point0, point1, (void*)brushPointer, strokeWidth, (void*)strokeStylePointer);
     }
-    public void DrawLine(Vector2f point0, Vector2f point1, D2D1Brush brush, Single strokeWidth)
+    public void DrawLine(Vector2f point0, Vector2f point1, D2D1Brush brush, Single strokeWidth = 1f)
     {
       var brushPointer = null == brush ? IntPtr.Zero : brush.NativePointer;
       // A null stroke style gives a plain solid stroke.
