@@ -29,7 +29,7 @@ namespace System.IO.Ports
 
     class SerialPort : IDisposable
     {
-        const int O_RDWR = 2, O_NOCTTY = 0x100, POLLIN = 1, TCIFLUSH = 0, TCOFLUSH = 1;
+        const int EINTR = 4, O_RDWR = 2, O_NOCTTY = 0x100, POLLIN = 1, TCIFLUSH = 0, TCOFLUSH = 1;
 
         [StructLayout(LayoutKind.Sequential)]
         struct PollFd
@@ -41,8 +41,8 @@ namespace System.IO.Ports
 
         [DllImport("libc", SetLastError = true)] static extern int open(string path, int flags);
         [DllImport("libc")] static extern int close(int fd);
-        [DllImport("libc")] static extern IntPtr read(int fd, byte[] buffer, IntPtr count);
-        [DllImport("libc")] static extern IntPtr write(int fd, byte[] buffer, IntPtr count);
+        [DllImport("libc", SetLastError = true)] static extern IntPtr read(int fd, byte[] buffer, IntPtr count);
+        [DllImport("libc", SetLastError = true)] static extern IntPtr write(int fd, byte[] buffer, IntPtr count);
         [DllImport("libc")] static extern int poll(ref PollFd fd, uint count, int timeout);
         [DllImport("libc")] static extern int tcgetattr(int fd, byte[] termios);
         [DllImport("libc")] static extern int tcsetattr(int fd, int when, byte[] termios);
@@ -165,9 +165,9 @@ namespace System.IO.Ports
             {
                 var rest = data.Skip(done).ToArray();
                 var n = (int)write(_fd, rest, (IntPtr)rest.Length);
-                if (n < 0)
+                if (n < 0 && Marshal.GetLastWin32Error() != EINTR)
                     throw new IOException(PortName + ": write failed");
-                done += n;
+                done += Math.Max(0, n);
             }
         }
 
@@ -181,11 +181,14 @@ namespace System.IO.Ports
             while (_fd == fd)
             {
                 var pollFd = new PollFd { Fd = fd, Events = POLLIN };
-                var ready = poll(ref pollFd, 1, 100);
-                if (ready == 0 || _fd != fd)
+                // A signal (Mono's garbage collector sends them) interrupts poll and read with EINTR.
+                if (poll(ref pollFd, 1, 100) <= 0 || _fd != fd)
                     continue;
 
-                var n = ready < 0 || (pollFd.Revents & POLLIN) == 0 ? -1 : (int)read(fd, buffer, (IntPtr)buffer.Length);
+                var n = (pollFd.Revents & POLLIN) == 0 ? 0 : (int)read(fd, buffer, (IntPtr)buffer.Length);
+                if (n < 0 && Marshal.GetLastWin32Error() == EINTR)
+                    continue;
+
                 if (n <= 0)
                 {
                     _fd = -1;

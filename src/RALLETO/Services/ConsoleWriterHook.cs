@@ -54,6 +54,12 @@ namespace RALLETO.Services
         public override void Write(char value)
         {
             _builder.Append(value);
+
+            // Characters from U+D800 to U+D83F are replaced with U+FFFD only in the wrapped
+            // writer's output. The line callback still gets the original character. The line
+            // reaches the wrapped writer whole before the callback runs.
+            _originalWriter.Write(value >= '\ud800' && value <= '\ud83f' ? '\ufffd' : value);
+
             // The whole buffer is turned into a string for every character, so long lines cost
             // quadratic time.
             if (_builder.ToString().EndsWith(NewLine))
@@ -62,12 +68,6 @@ namespace RALLETO.Services
                 _writeLine(_builder.ToString());
                 _builder.Clear();
             }
-
-            // Characters from U+D800 to U+D83F are replaced with U+FFFD only in the wrapped
-            // writer's output. The line callback still gets the original character.
-            if (value >= '\ud800' && value <= '\ud83f') value = '\ufffd';
-
-            _originalWriter.Write(value);
         }
 
         public override void Flush()
