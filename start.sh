@@ -10,7 +10,7 @@ port="${NWT_PORT:-/dev/ttyUSB-nwt}"
 
 dotnet build --nologo -v q src/RALLETO.csproj
 
-socat PTY,link="$port",raw,echo=0 EXEC:"mono $out/NwtEmulator.exe $*" &
+socat PTY,link="$port",raw,echo=0 EXEC:"mono $out/NwtEmulator.exe${*:+ $*}" &
 emulator=$!
 trap 'kill $emulator 2>/dev/null || true' EXIT
 for i in $(seq 100); do [ -e "$port" ] && break; sleep 0.1; done

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using System.Windows.Forms;
 using ALBEMEX;
 using ALBEMEX.Direct2D;
@@ -20,6 +21,7 @@ namespace RALLETO.Render
         readonly D2D1Factory _factory;
         readonly DWriteFactory _writeFactory;
         D2D1HwndRenderTarget _renderTarget;
+        int _invalidatePending;
 
         public RenderForm()
         {
@@ -35,6 +37,29 @@ namespace RALLETO.Render
         public Vector2u RenderSize
         {
             get { return new Vector2u((uint)Math.Max(0, ClientSize.Width), (uint)Math.Max(0, ClientSize.Height)); }
+        }
+
+        /// <summary>
+        /// Renderers ask for a repaint from the device's threads, and under Mono a window may be
+        /// invalidated only on its own thread: a request from another thread is passed to it, and
+        /// further requests wait until that one has run.
+        /// </summary>
+        public new void Invalidate()
+        {
+            if (!InvokeRequired)
+            {
+                base.Invalidate();
+                return;
+            }
+
+            if (Interlocked.Exchange(ref _invalidatePending, 1) == 0)
+            {
+                BeginInvoke(new Action(() =>
+                {
+                    _invalidatePending = 0;
+                    base.Invalidate();
+                }));
+            }
         }
 
         public void AddRenderer(IRenderer renderer)
