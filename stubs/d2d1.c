@@ -9,16 +9,11 @@
  * Text formats come from the dwrite stand-in and are asked through their own vtable.
  */
 #include <math.h>
-#include <stdint.h>
-#include <stdlib.h>
 #include <string.h>
 #include <X11/Xlib.h>
 #include <cairo.h>
 #include <cairo-xlib.h>
-
-#define SLOTS 64
-typedef int32_t HRESULT;
-typedef void *(*slot_fn)();
+#include "com.h"
 
 typedef struct { float x, y; } point2f;
 typedef struct { float left, top, right, bottom; } rect2f;
@@ -28,52 +23,12 @@ typedef struct { point2f center; float rx, ry; } ellipse2f;
 typedef struct { int start_cap, end_cap, dash_cap, line_join; float miter_limit; int dash_style; float dash_offset; } stroke_props;
 typedef struct { void *hwnd; uint32_t width, height; int present_options; } hwnd_props;
 
-typedef struct object { slot_fn *vtbl; int refs; void (*destroy)(struct object *); } object;
 typedef struct { object base; color4f color; } brush;
 typedef struct { object base; stroke_props props; double *dashes; int count; } stroke_style;
 typedef struct { object base; Window window; cairo_surface_t *surface; cairo_t *cr; } render_target;
 
 static slot_fn factory_vtbl[SLOTS], target_vtbl[SLOTS], brush_vtbl[SLOTS], stroke_vtbl[SLOTS];
 static Display *display;
-
-static HRESULT nothing(void) { return 0; }
-
-static HRESULT query_interface(object *self, const void *riid, void **out)
-{
-    self->refs++;
-    *out = self;
-    return 0;
-}
-
-static uint32_t add_ref(object *self) { return ++self->refs; }
-
-static uint32_t release(object *self)
-{
-    int refs = --self->refs;
-    if (refs == 0) {
-        if (self->destroy)
-            self->destroy(self);
-        free(self);
-    }
-    return refs;
-}
-
-static void *create(size_t size, slot_fn *vtbl)
-{
-    object *o = calloc(1, size);
-    o->vtbl = vtbl;
-    o->refs = 1;
-    return o;
-}
-
-static void init_vtbl(slot_fn *vtbl)
-{
-    for (int i = 0; i < SLOTS; i++)
-        vtbl[i] = (slot_fn)nothing;
-    vtbl[0] = (slot_fn)query_interface;
-    vtbl[1] = (slot_fn)add_ref;
-    vtbl[2] = (slot_fn)release;
-}
 
 /* --- stroke style and brush --- */
 

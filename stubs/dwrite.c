@@ -6,45 +6,11 @@
  * keeps only its size and alignments; the Direct2D stand-in draws with them. Every other slot
  * does nothing and returns S_OK.
  */
-#include <stdint.h>
-#include <stdlib.h>
+#include "com.h"
 
-#define SLOTS 32
-typedef int32_t HRESULT;
-typedef void *(*slot_fn)();
-
-typedef struct { slot_fn *vtbl; int refs; } object;
 typedef struct { object base; float size; int text_alignment, paragraph_alignment; } text_format;
 
 static slot_fn factory_vtbl[SLOTS], format_vtbl[SLOTS];
-
-static HRESULT nothing(void) { return 0; }
-
-static HRESULT query_interface(object *self, const void *riid, void **out)
-{
-    self->refs++;
-    *out = self;
-    return 0;
-}
-
-static uint32_t add_ref(object *self) { return ++self->refs; }
-
-static uint32_t release(object *self)
-{
-    int refs = --self->refs;
-    if (refs == 0)
-        free(self);
-    return refs;
-}
-
-static void init_vtbl(slot_fn *vtbl)
-{
-    for (int i = 0; i < SLOTS; i++)
-        vtbl[i] = (slot_fn)nothing;
-    vtbl[0] = (slot_fn)query_interface;
-    vtbl[1] = (slot_fn)add_ref;
-    vtbl[2] = (slot_fn)release;
-}
 
 static HRESULT set_text_alignment(text_format *f, int value) { f->text_alignment = value; return 0; }
 static HRESULT set_paragraph_alignment(text_format *f, int value) { f->paragraph_alignment = value; return 0; }
@@ -55,9 +21,7 @@ static float get_font_size(text_format *f) { return f->size; }
 static HRESULT create_text_format(object *factory, const uint16_t *family, void *collection, int weight,
                                   int style, int stretch, float size, const uint16_t *locale, text_format **out)
 {
-    text_format *f = calloc(1, sizeof(text_format));
-    f->base.vtbl = format_vtbl;
-    f->base.refs = 1;
+    text_format *f = create(sizeof(text_format), format_vtbl);
     f->size = size;
     *out = f;
     return 0;
@@ -75,9 +39,6 @@ HRESULT DWriteCreateFactory(int factory_type, const void *riid, object **out)
         format_vtbl[12] = (slot_fn)get_paragraph_alignment;
         format_vtbl[25] = (slot_fn)get_font_size;
     }
-    object *f = calloc(1, sizeof(object));
-    f->vtbl = factory_vtbl;
-    f->refs = 1;
-    *out = f;
+    *out = create(sizeof(object), factory_vtbl);
     return 0;
 }
