@@ -27,7 +27,7 @@ namespace System.IO.Ports
         }
     }
 
-    class SerialPort : IDisposable
+    class SerialPort
     {
         const int EINTR = 4, O_RDWR = 2, O_NOCTTY = 0x100, POLLIN = 1, TCIFLUSH = 0, TCOFLUSH = 1;
 
@@ -126,11 +126,6 @@ namespace System.IO.Ports
             close(fd);
         }
 
-        public void Dispose()
-        {
-            Close();
-        }
-
         public void DiscardInBuffer()
         {
             tcflush(_fd, TCIFLUSH);
@@ -159,11 +154,9 @@ namespace System.IO.Ports
             if (!IsOpen)
                 throw new InvalidOperationException("The port is closed.");
 
-            var data = new byte[count];
-            Array.Copy(buffer, offset, data, 0, count);
             for (int done = 0; done < count;)
             {
-                var rest = data.Skip(done).ToArray();
+                var rest = buffer.Skip(offset + done).Take(count - done).ToArray();
                 var n = (int)write(_fd, rest, (IntPtr)rest.Length);
                 if (n < 0 && Marshal.GetLastWin32Error() != EINTR)
                     throw new IOException(PortName + ": write failed");

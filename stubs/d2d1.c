@@ -25,7 +25,7 @@ typedef struct { void *hwnd; uint32_t width, height; int present_options; } hwnd
 
 typedef struct { object base; color4f color; } brush;
 typedef struct { object base; stroke_props props; double *dashes; int count; } stroke_style;
-typedef struct { object base; Window window; cairo_surface_t *surface; cairo_t *cr; } render_target;
+typedef struct { object base; cairo_surface_t *surface; cairo_t *cr; } render_target;
 
 static slot_fn factory_vtbl[SLOTS], target_vtbl[SLOTS], brush_vtbl[SLOTS], stroke_vtbl[SLOTS];
 static Display *display;
@@ -261,7 +261,6 @@ static HRESULT create_hwnd_render_target(object *f, const void *properties, cons
 
     render_target *t = create(sizeof(render_target), target_vtbl);
     t->base.destroy = destroy_target;
-    t->window = window;
     t->surface = cairo_xlib_surface_create(display, window, attributes.visual,
                                            hwnd->width ? hwnd->width : 1, hwnd->height ? hwnd->height : 1);
     t->cr = cairo_create(t->surface);

@@ -65,7 +65,7 @@ namespace RALLETO.Services
 
         public void WriteLine(LoggerLevel level, Exception ex, string fmt, params object[] args)
         {
-            var e = new LoggerEventArgs(level, ex, fmt, args ?? new object[0]);
+            var e = new LoggerEventArgs(level, ex, fmt, args);
             lock (_appenders)
             {
                 foreach (var appender in _appenders)
