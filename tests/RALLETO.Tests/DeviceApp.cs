@@ -30,8 +30,14 @@ namespace RALLETO.Tests
             _socat = Process.Start(new ProcessStartInfo("socat",
                 string.Format("PTY,link={0},raw,echo=0 EXEC:\"mono {1}\"", PortName, Path.Combine(folder, "NwtEmulator.exe")))
             { UseShellExecute = false, RedirectStandardError = true });
-            _socat.ErrorDataReceived += (s, e) => { lock (_deviceLog) if (e.Data != null) _deviceLog.Add(e.Data); };
-            _socat.BeginErrorReadLine();
+            // The device log is read on a thread of its own: Mono's thread pool is slow to grow, and
+            // a pool thread held here would hold back NwtDevice's timer ticks, which then run in a
+            // burst and time a command out before its reply arrives.
+            new Thread(() =>
+            {
+                for (string line; (line = _socat.StandardError.ReadLine()) != null;)
+                    lock (_deviceLog) _deviceLog.Add(line);
+            }) { IsBackground = true }.Start();
             WaitFor(() => File.Exists(PortName));
 
             var shown = new ManualResetEvent(false);
