@@ -88,8 +88,12 @@ static void fill_rectangle(render_target *t, const rect2f *r, brush *b)
     cairo_fill(t->cr);
 }
 
+/* A centre that is not finite draws nothing, as in Direct2D; cairo_translate would put the context
+ * into its sticky error state and nothing would be drawn after it. */
 static void draw_ellipse(render_target *t, const ellipse2f *e, brush *b, float width, stroke_style *s)
 {
+    if (!isfinite(e->center.x) || !isfinite(e->center.y))
+        return;
     cairo_save(t->cr);
     cairo_translate(t->cr, e->center.x, e->center.y);
     cairo_scale(t->cr, e->rx, e->ry);
