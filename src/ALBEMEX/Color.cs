@@ -1,4 +1,3 @@
-using System;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 
@@ -9,7 +8,7 @@ namespace ALBEMEX
     /// </summary>
     [DebuggerDisplay("R:{R} G:{G} B:{B} A:{A}")]
     [StructLayout(LayoutKind.Sequential, Pack = 4)]
-    struct Color : IEquatable<Color>
+    struct Color
     {
         public readonly float R, G, B, A;
 
@@ -41,36 +40,6 @@ namespace ALBEMEX
         public static Color FromR8G8B8A8(byte r, byte g, byte b, byte a)
         {
             return new Color(r / 255f, g / 255f, b / 255f, a / 255f);
-        }
-
-        public override string ToString()
-        {
-            return string.Format("[Color] {0}; {1}; {2}; {3}", R, G, B, A);
-        }
-
-        public override bool Equals(object obj)
-        {
-            return (obj is Color) && Equals((Color)obj);
-        }
-
-        public bool Equals(Color other)
-        {
-            return (R == other.R) && (G == other.G) && (B == other.B) && (A == other.A);
-        }
-
-        public override int GetHashCode()
-        {
-            return R.GetHashCode() + G.GetHashCode() + B.GetHashCode() + A.GetHashCode();
-        }
-
-        public static bool operator ==(Color c1, Color c2)
-        {
-            return c1.Equals(c2);
-        }
-
-        public static bool operator !=(Color c1, Color c2)
-        {
-            return !c1.Equals(c2);
         }
     }
 }

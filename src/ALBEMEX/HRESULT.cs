@@ -33,10 +33,5 @@ namespace ALBEMEX
             var name = Enum.IsDefined(typeof(ErrorCode), code) ? code.ToString() : "HRESULT";
             throw new COMException(string.Format("{0} (0x{1:X8})", name, Value), Value);
         }
-
-        public override string ToString()
-        {
-            return string.Format("[HRESULT] 0x{0:X8}", Value);
-        }
     }
 }

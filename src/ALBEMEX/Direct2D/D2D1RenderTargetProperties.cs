@@ -1,12 +1,10 @@
-using System;
-
 namespace ALBEMEX.Direct2D
 {
     /// <summary>
     /// Field order and types follow the native render target properties layout. A DPI of 0 takes
     /// the system DPI.
     /// </summary>
-    struct D2D1RenderTargetProperties : IEquatable<D2D1RenderTargetProperties>
+    struct D2D1RenderTargetProperties
     {
         public readonly D2D1RenderTargetType Type;
 
@@ -36,39 +34,6 @@ namespace ALBEMEX.Direct2D
             DpiY = dpiY;
             Usage = usage;
             MinLevel = minLevel;
-        }
-
-        public static bool operator ==(D2D1RenderTargetProperties left, D2D1RenderTargetProperties right)
-        {
-            return left.Equals(right);
-        }
-
-        public static bool operator !=(D2D1RenderTargetProperties left, D2D1RenderTargetProperties right)
-        {
-            return !left.Equals(right);
-        }
-
-        public override string ToString()
-        {
-            return string.Format("[D2D1RenderTargetProperties] {0}; {1}; {2}; {3}; {4}; {5}",
-                Type, PixelFormat, DpiX, DpiY, Usage, MinLevel);
-        }
-
-        public override bool Equals(object obj)
-        {
-            return (obj is D2D1RenderTargetProperties) && Equals((D2D1RenderTargetProperties)obj);
-        }
-
-        public bool Equals(D2D1RenderTargetProperties other)
-        {
-            return (Type == other.Type) && (PixelFormat == other.PixelFormat) && (DpiX == other.DpiX) &&
-                   (DpiY == other.DpiY) && (Usage == other.Usage) && (MinLevel == other.MinLevel);
-        }
-
-        public override int GetHashCode()
-        {
-            return Type.GetHashCode() + PixelFormat.GetHashCode() + DpiX.GetHashCode() + DpiY.GetHashCode() +
-                   Usage.GetHashCode() + MinLevel.GetHashCode();
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Runtime.InteropServices;
 
 namespace ALBEMEX.DirectWrite
@@ -7,7 +6,7 @@ namespace ALBEMEX.DirectWrite
     /// Font-wide metrics in design units. Field order and types follow the native layout.
     /// </summary>
     [StructLayout(LayoutKind.Sequential)]
-    struct DWriteFontMetrics : IEquatable<DWriteFontMetrics>
+    struct DWriteFontMetrics
     {
         public readonly ushort DesignUnitsPerEm;
         public readonly ushort Ascent;
@@ -19,43 +18,13 @@ namespace ALBEMEX.DirectWrite
         public readonly ushort UnderlineThickness;
         public readonly short StrikethroughPosition;
         public readonly ushort StrikethroughThickness;
-
-        public static bool operator ==(DWriteFontMetrics left, DWriteFontMetrics right)
-        {
-            return left.Equals(right);
-        }
-
-        public static bool operator !=(DWriteFontMetrics left, DWriteFontMetrics right)
-        {
-            return !left.Equals(right);
-        }
-
-        public override bool Equals(object obj)
-        {
-            return (obj is DWriteFontMetrics) && Equals((DWriteFontMetrics)obj);
-        }
-
-        public bool Equals(DWriteFontMetrics other)
-        {
-            return DesignUnitsPerEm == other.DesignUnitsPerEm && Ascent == other.Ascent && Descent == other.Descent &&
-                   LineGap == other.LineGap && CapHeight == other.CapHeight && XHeight == other.XHeight &&
-                   UnderlinePosition == other.UnderlinePosition && UnderlineThickness == other.UnderlineThickness &&
-                   StrikethroughPosition == other.StrikethroughPosition &&
-                   StrikethroughThickness == other.StrikethroughThickness;
-        }
-
-        public override int GetHashCode()
-        {
-            return DesignUnitsPerEm + Ascent + Descent + LineGap + CapHeight + XHeight + UnderlinePosition +
-                   UnderlineThickness + StrikethroughPosition + StrikethroughThickness;
-        }
     }
 
     /// <summary>
     /// Metrics of one glyph in design units. Field order and types follow the native layout.
     /// </summary>
     [StructLayout(LayoutKind.Sequential)]
-    struct DWriteGlyphMetrics : IEquatable<DWriteGlyphMetrics>
+    struct DWriteGlyphMetrics
     {
         public readonly int LeftSideBearing;
         public readonly uint AdvanceWidth;
@@ -64,34 +33,5 @@ namespace ALBEMEX.DirectWrite
         public readonly uint AdvanceHeight;
         public readonly int BottomSideBearing;
         public readonly int VerticalOriginY;
-
-        public static bool operator ==(DWriteGlyphMetrics left, DWriteGlyphMetrics right)
-        {
-            return left.Equals(right);
-        }
-
-        public static bool operator !=(DWriteGlyphMetrics left, DWriteGlyphMetrics right)
-        {
-            return !left.Equals(right);
-        }
-
-        public override bool Equals(object obj)
-        {
-            return (obj is DWriteGlyphMetrics) && Equals((DWriteGlyphMetrics)obj);
-        }
-
-        public bool Equals(DWriteGlyphMetrics other)
-        {
-            return LeftSideBearing == other.LeftSideBearing && AdvanceWidth == other.AdvanceWidth &&
-                   RightSideBearing == other.RightSideBearing && TopSideBearing == other.TopSideBearing &&
-                   AdvanceHeight == other.AdvanceHeight && BottomSideBearing == other.BottomSideBearing &&
-                   VerticalOriginY == other.VerticalOriginY;
-        }
-
-        public override int GetHashCode()
-        {
-            return LeftSideBearing + (int)AdvanceWidth + RightSideBearing + TopSideBearing + (int)AdvanceHeight +
-                   BottomSideBearing + VerticalOriginY;
-        }
     }
 }

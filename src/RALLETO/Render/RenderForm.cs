@@ -104,10 +104,6 @@ namespace RALLETO.Render
             Invalidate();
         }
 
-        protected override void OnPaintBackground(PaintEventArgs e)
-        {
-        }
-
         protected override void OnPaint(PaintEventArgs e)
         {
             if (_renderTarget == null)
