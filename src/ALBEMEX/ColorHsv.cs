@@ -58,8 +58,8 @@ namespace ALBEMEX
                 return new Color(v, v, v);
 
             // Splits the hue into a 60-degree sector i from 0 to 5 and a fraction f within it. For
-            // example, H=150 gives i=2 and f=0.5.
-            h /= 60f;
+            // example, H=150 gives i=2 and f=0.5, and H=360 wraps to i=0 and f=0.
+            h = (h % 360f) / 60f;
             var i = (int)Math.Floor(h);
             var f = h - i;
 
@@ -74,7 +74,7 @@ namespace ALBEMEX
                 case 2: return new Color(q, v, n);
                 case 3: return new Color(q, m, v);
                 case 4: return new Color(n, q, v);
-                // Covers sector 5 and any value outside 0 to 4, such as hue 360 or a negative hue.
+                // Covers sector 5 and any value outside 0 to 4, such as a negative hue.
                 default: return new Color(v, q, m);
             }
         }

@@ -67,7 +67,7 @@ namespace ALBEMEX
 
         public override bool Equals(object obj)
         {
-            return (obj is Rectangle2f) && obj.Equals(this);
+            return (obj is Rectangle2f) && Equals((Rectangle2f)obj);
         }
 
         public bool Equals(Rectangle2f other)

@@ -291,8 +291,8 @@ namespace RALLETO
         /// Step is integer division, so the stop frequency is pulled back onto the point grid and
         /// written back to the box. For example, start 0, stop 1000 and 7 points give step 1000/6 =
         /// 166 and stop 996. The defaults of 35000000 to 4400000000 over 2001 points give step
-        /// 2182500 and keep the stop exact. One point or fewer gives step 0 and stop equal to
-        /// start.
+        /// 2182500 and keep the stop exact. One point gives step 0 and stop equal to start; fewer
+        /// points are refused.
         /// </summary>
         private bool UpdateSweepParams(out long startFreq, out long stepFreq, out int numberOfPoints)
         {
@@ -313,7 +313,7 @@ namespace RALLETO
                 return false;
             }
 
-            if (!int.TryParse(txtSamples.Text, out numberOfPoints))
+            if (!int.TryParse(txtSamples.Text, out numberOfPoints) || numberOfPoints < 1)
             {
                 MessageBox.Show("Incorrect NumberOfPoints!", "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
@@ -348,7 +348,13 @@ namespace RALLETO
             var isLog = cbxDetector.SelectedIndex == 0;
             // Offset is read once per click, so edits during continuous sweeping apply only to the
             // next start.
-            var offset = float.Parse(txtOffset.Text);
+            float offset;
+            if (!float.TryParse(txtOffset.Text, out offset))
+            {
+                MessageBox.Show("Incorrect Offset!", "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+
             ExecuteAsyncBusy(() =>
             {
                 // The stop flag is checked only between sweeps, so the running sweep always
@@ -372,7 +378,13 @@ namespace RALLETO
             }
 
             var isLog = cbxDetector.SelectedIndex == 0;
-            var offset = float.Parse(txtOffset.Text);
+            float offset;
+            if (!float.TryParse(txtOffset.Text, out offset))
+            {
+                MessageBox.Show("Incorrect Offset!", "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+
             ExecuteAsyncBusy(() =>
             {
                 SweepSingleBlocked(isLog, startFreq, stepFreq, numberOfPoints, offset);
@@ -587,6 +599,15 @@ namespace RALLETO
 
             var isLog = cbxDetector.SelectedIndex == 0;
 
+            // The reference boxes are read here on the UI thread, before the worker starts.
+            decimal refAtt0;
+            decimal refAtt1;
+            if (!decimal.TryParse(txtRef0.Text, out refAtt0) || !decimal.TryParse(txtRef1.Text, out refAtt1))
+            {
+                MessageBox.Show("Incorrect Att value!", "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+
             if (_formChart.WindowState == FormWindowState.Minimized)
             {
                 _formChart.WindowState = FormWindowState.Maximized;
@@ -604,9 +625,6 @@ namespace RALLETO
             {
                 _formChart.Renderer.SetRange(startFreq, startFreq + (numberOfPoints - 1) * stepFreq, 0m, NwtDeviceHelper.GetMaxADC(_variant), "lsb", 0);
                 _formChart.Renderer.SetData(-1, null);
-
-                var refAtt0 = decimal.Parse(txtRef0.Text);
-                var refAtt1 = decimal.Parse(txtRef1.Text);
 
                 var _calA00 = new ushort[numberOfPoints];
                 var _calA40 = new ushort[numberOfPoints];
@@ -957,7 +975,13 @@ namespace RALLETO
 
         private void btnVfoSet_Click(object sender, EventArgs e)
         {
-            var freq = long.Parse(txtVfoFreq.Text);
+            long freq;
+            if (!long.TryParse(txtVfoFreq.Text, out freq))
+            {
+                MessageBox.Show("Incorrect Freq!", "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+
             // The frequency divider depends on the firmware variant. The result is ignored.
             var cmd = new NwtCommandVFO(freq, NwtDeviceHelper.GetFreqDiv(_variant));
 

@@ -81,6 +81,22 @@ namespace RALLETO.Tests
             var grey = RenderHelper.GetDarkenColor(new Color(0.5f, 0.5f, 0.5f));
             Assert.Equal(0.4f, grey.G, 4);
             Assert.Equal(Color.Black, RenderHelper.GetDarkenColor(Color.Black));
+            // Hue 360 is red again.
+            Assert.Equal(Color.Red, new ColorHsv(360, 1, 1).ToRgb());
+        }
+
+        [Fact]
+        public void Value_types_equal_a_boxed_copy_of_the_same_value()
+        {
+            var rect = new Rectangle2f(1, 2, 3, 4);
+            Assert.True(rect.Equals((object)new Rectangle2f(1, 2, 3, 4)));
+            Assert.False(rect.Equals((object)new Rectangle2f(1, 2, 3, 5)));
+
+            var ellipse = new ALBEMEX.Direct2D.D2D1Ellipse(new Vector2f(1, 2), 3);
+            Assert.True(ellipse.Equals((object)new ALBEMEX.Direct2D.D2D1Ellipse(new Vector2f(1, 2), 3)));
+
+            var stroke = new ALBEMEX.Direct2D.D2D1StrokeStyleProperties(0, 0, 0, 0, 10, 0, 0);
+            Assert.True(stroke.Equals((object)new ALBEMEX.Direct2D.D2D1StrokeStyleProperties(0, 0, 0, 0, 10, 0, 0)));
         }
     }
 }

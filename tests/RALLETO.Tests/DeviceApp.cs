@@ -129,6 +129,19 @@ namespace RALLETO.Tests
             return WaitFor(() => Ui(() => Find<Button>("btnSingle").Enabled));
         }
 
+        /// <summary>
+        /// Clicks a button and closes the error box that it shows; false if none shows.
+        /// </summary>
+        public bool ShowsError(string button)
+        {
+            Form.BeginInvoke(new Action(() => Find<Button>(button).PerformClick()));
+            Form box = null;
+            if (!WaitFor(() => (box = Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Text == "ERROR"))) != null))
+                return false;
+            Ui(() => box.Close());
+            return true;
+        }
+
         internal NwtDevice Device
         {
             get { return Field<NwtDevice>(Form, "_nwt"); }

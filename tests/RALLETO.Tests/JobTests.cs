@@ -48,6 +48,9 @@ namespace RALLETO.Tests
             Assert.True(_app.Ui(() => _app.Form.Visible && Chart.Visible));
             _app.Ui(() => Chart.Refresh());
             Assert.NotNull(DeviceApp.Field<object>(Chart.Renderer, "_renderTarget"));
+            // More series than colours.
+            _app.Ui(() => Chart.Renderer.SetData(-1, Enumerable.Repeat(new[] { 0f, 1f }, 5).ToArray()));
+            _app.Ui(() => Chart.Refresh());
             Assert.Empty(_app.Errors);
         }
 
@@ -84,6 +87,10 @@ namespace RALLETO.Tests
             Assert.Equal(10.04f, data[0], 1);
             Assert.Equal(-37.7f, data[100], 0);
             Assert.Equal(-85m, DeviceApp.Field<decimal>(Chart.Renderer, "_minY"));
+
+            _app.SetText("txtSamples", "-5");
+            Assert.True(_app.ShowsError("btnSingle"));
+            Assert.True(_app.Ui(() => _app.Find<Button>("btnSingle").Enabled));
         }
 
         [Fact]
@@ -141,6 +148,9 @@ namespace RALLETO.Tests
             Assert.True(_app.Connect());
             _app.SetText("txtSamples", "3");
             _app.SetText("txtStopFreq", "90000000");
+            _app.SetText("txtRef0", "");
+            Assert.True(_app.ShowsError("btnCalibrate"));
+            _app.SetText("txtRef0", "10");
             Assert.True(_app.RunJob("btnCalibrate"));
 
             Assert.True(_app.DeviceLogged("r: attenuator code 1"));

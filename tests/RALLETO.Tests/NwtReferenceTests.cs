@@ -31,6 +31,10 @@ namespace RALLETO.Tests
 
             reference.Clear();
             Assert.Equal(-10f, reference.GetLogValue(1000, 460), 3);
+
+            // A calibration at one frequency has step 0.
+            reference.SetReference(1000, 0, -10, -40, new ushort[] { 500 }, new ushort[] { 300 });
+            Assert.Equal(-25f, reference.GetLogValue(1000, 400), 3);
         }
 
         [Fact]

@@ -44,8 +44,7 @@ namespace ALBEMEX.Direct2D
 
         public override bool Equals(object obj)
         {
-            // obj.Equals(this) boxes this and dispatches to the typed Equals on the unboxed copy.
-            return (obj is D2D1Ellipse) && obj.Equals(this);
+            return (obj is D2D1Ellipse) && Equals((D2D1Ellipse)obj);
         }
 
         public bool Equals(D2D1Ellipse other)

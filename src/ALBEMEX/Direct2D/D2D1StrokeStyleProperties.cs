@@ -51,8 +51,7 @@ namespace ALBEMEX.Direct2D
 
         public override bool Equals(object obj)
         {
-            // Same boxing pattern as the other value types.
-            return (obj is D2D1StrokeStyleProperties) && obj.Equals(this);
+            return (obj is D2D1StrokeStyleProperties) && Equals((D2D1StrokeStyleProperties)obj);
         }
 
         /// <summary>

@@ -49,7 +49,7 @@ namespace RALLETO.Chart
         decimal _ydiv =40;
 
         /// <summary>
-        /// Series n is drawn in _colors[n], so at most four series have a colour.
+        /// Series n is drawn in _colors[n], the four colours repeating from the fifth series on.
         /// </summary>
         Color[] _colors =  new Color[] { Color.Red, Color.Green, Color.Blue, Color.Magenta };  
 
@@ -161,6 +161,12 @@ namespace RALLETO.Chart
         public void Unload()
         {
             _brushCache.Unload();
+
+            if (_strokeStyle != null)
+            {
+                _strokeStyle.Dispose();
+                _strokeStyle = null;
+            }
 
             Release(ref _textFormatLeft);
             Release(ref _textFormatCenter);
@@ -432,7 +438,7 @@ namespace RALLETO.Chart
 
                 float lineSize = 2;
                 float stepX = width / (magnitudes.Length - 1);
-                ALBEMEX.Direct2D.D2D1SolidColorBrush brush = _brushCache.GetBrush(_colors[n]);
+                ALBEMEX.Direct2D.D2D1SolidColorBrush brush = _brushCache.GetBrush(_colors[n % _colors.Length]);
                 float maxY = (float)_maxY;
 
                 //spectrum O(1)

@@ -270,11 +270,11 @@ namespace RALLETO.NWT
                 return;
 
             // Sizes the buffer by reading BytesToRead a second time, so it may be bigger than the
-            // count checked above.
+            // count checked above. It is cut to the count that Read returns.
             var bytes = new byte[_serialPort.BytesToRead];
             try
             {
-                _serialPort.Read(bytes, 0, bytes.Length);
+                Array.Resize(ref bytes, _serialPort.Read(bytes, 0, bytes.Length));
             }
             catch (Exception ex)
             {

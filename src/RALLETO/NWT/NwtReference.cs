@@ -126,11 +126,12 @@ namespace RALLETO.NWT
 
         /// <summary>
         /// Converts a frequency to a step index, clamped to the array bounds. For example, start
-        /// 1000, step 500 and freq 2600 give index 3. A step of 0 throws DivideByZeroException.
+        /// 1000, step 500 and freq 2600 give index 3. A step of 0 (a sweep at one frequency)
+        /// gives index 0.
         /// </summary>
         int FindIndex(long freq)
         {
-            var index = (freq - _startFreq) / _stepFreq;
+            var index = (_stepFreq == 0) ? 0 : (freq - _startFreq) / _stepFreq;
             index = Math.Min(index, _cal00.Length - 1);
             index = Math.Max(index, 0);
 

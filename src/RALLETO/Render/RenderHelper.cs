@@ -36,8 +36,8 @@ namespace RALLETO.Render
         /// <returns>Width of a string in pixels.</returns>
         public static float MeasureGlyphs(DWriteFontFace fontFace, ushort[] glyphIndices, float emSize)
         {
-            // Design metrics are in font design units; the result is scaled assuming 1000 units
-            // per em.
+            // Design metrics are in font design units; the result is scaled by the font's units per
+            // em.
             DWriteGlyphMetrics[] metrics = fontFace.GetDesignGlyphMetrics(glyphIndices, false);
 
             float advance = 0;
@@ -46,8 +46,9 @@ namespace RALLETO.Render
                 advance += metrics[i].AdvanceWidth;
             }
 
-            // Example: total advance 2500 design units at emSize 12 gives 2500 * 12 / 1000 = 30.
-            return advance * emSize / 1000;
+            // Example: total advance 2500 design units at emSize 12 and 1000 units per em gives
+            // 2500 * 12 / 1000 = 30.
+            return advance * emSize / fontFace.GetMetrics().DesignUnitsPerEm;
         }
 
         /// <summary>
@@ -72,8 +73,9 @@ namespace RALLETO.Render
                 height = Math.Max(height, (float)metrics[i].VerticalOriginY);
             }
 
-            // Example: emSize 20 gives a ratio of 0.02, so an advance of 1500 becomes 30.
-            float ratio = emSize / 1000;
+            // Example: emSize 20 at 1000 units per em gives a ratio of 0.02, so an advance of 1500
+            // becomes 30.
+            float ratio = emSize / fontFace.GetMetrics().DesignUnitsPerEm;
             size = new Vector2f(advance * ratio, height * ratio);
         }
 
@@ -169,8 +171,8 @@ namespace RALLETO.Render
         /// <param name="color">Text color.</param>
         public static void DrawText(D2D1HwndRenderTarget renderTarget, D2D1Factory factory, BrushCache brushCache, DWriteFontFace fontFace, Vector2f pos, string text, float emSize, Color color)
         {
-            // Converts design units to em fractions using the font's own units per em, unlike
-            // MeasureGlyphs which assumes 1000.
+            // Converts design units to em fractions using the font's own units per em, as
+            // MeasureGlyphs does.
             var converter = 1f / fontFace.GetMetrics().DesignUnitsPerEm;
             var vertical = (fontFace.GetMetrics().Ascent + fontFace.GetMetrics().Descent + fontFace.GetMetrics().LineGap) * converter;
             var strikethrough = fontFace.GetMetrics().StrikethroughPosition * converter;

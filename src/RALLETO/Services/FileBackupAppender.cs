@@ -249,7 +249,7 @@ namespace RALLETO.Services
             {
                 var line = string.Format(CultureInfo.InvariantCulture, "[{0,5}] {1}",
                     e.Level.ToString().ToUpperInvariant(), e.Message);
-                System.Diagnostics.Trace.Write(line);
+                System.Diagnostics.Trace.WriteLine(line);
             }
             catch (Exception ex)
             {
