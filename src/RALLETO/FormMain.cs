@@ -84,7 +84,7 @@ namespace RALLETO
         private Button btnStop;
         private Button btnSingle;
         private MainMenu mainMenu;
-        private MenuItem menuItem1;
+        private MenuItem menuItemFile;
         private TextBox txtSamples;
         private Label lblSamples;
         private TextBox txtStepFreq;
@@ -215,7 +215,7 @@ namespace RALLETO
 
                 if (_hasAtt)
                 {
-                    var fwPort = _nwt.FwAtt;
+                    var fwAtt = _nwt.FwAtt;
                     cbxAtt.Enabled = true;
 
                     // The handler is detached so that mirroring the device state into the box does
@@ -223,7 +223,7 @@ namespace RALLETO
                     cbxAtt.SelectedIndexChanged -= cbxAtt_SelectedIndexChanged;
                     try
                     {
-                        cbxAtt.SelectedItem = cbxAtt.Items.Cast<AttItem>().FirstOrDefault(arg => arg.Code == fwPort.Value);
+                        cbxAtt.SelectedItem = cbxAtt.Items.Cast<AttItem>().FirstOrDefault(arg => arg.Code == fwAtt.Value);
                     }
                     finally
                     {
@@ -462,7 +462,7 @@ namespace RALLETO
 
                         _dataPos = ea.Index;
                         UpdateChartData();
-                    }; ;
+                    };
 
                     _nwt.Execute(cmd, (cmd1, success) =>
                     {
@@ -485,7 +485,7 @@ namespace RALLETO
 
                         _dataPos = ea.Index;
                         UpdateChartData();
-                    }; ;
+                    };
 
                     _nwt.Execute(cmd, (cmd1, success) =>
                     {
@@ -626,25 +626,25 @@ namespace RALLETO
                 _formChart.Renderer.SetRange(startFreq, startFreq + (numberOfPoints - 1) * stepFreq, 0m, NwtDeviceHelper.GetMaxADC(_variant), "lsb", 0);
                 _formChart.Renderer.SetData(-1, null);
 
-                var _calA00 = new ushort[numberOfPoints];
-                var _calA40 = new ushort[numberOfPoints];
+                var calA00 = new ushort[numberOfPoints];
+                var calA40 = new ushort[numberOfPoints];
 
                 double[] ks;
 
                 if (isLog)
                 {
-                    // Order matters: the first reference goes into _calA00 and the second into
-                    // _calA40. A stop between steps returns before SetReference, so the stored
+                    // Order matters: the first reference goes into calA00 and the second into
+                    // calA40. A stop between steps returns before SetReference, so the stored
                     // reference stays untouched.
                     SetAttValue(hWnd, refAtt0);
-                    RunSweep(true, startFreq, stepFreq, _calA00);
+                    RunSweep(true, startFreq, stepFreq, calA00);
                     if (_isStopRequested)
                     {
                         return;
                     }
 
                     SetAttValue(hWnd, refAtt1);
-                    RunSweep(true, startFreq, stepFreq, _calA40);
+                    RunSweep(true, startFreq, stepFreq, calA40);
                     if (_isStopRequested)
                     {
                         return;
@@ -652,34 +652,34 @@ namespace RALLETO
 
                     // The new reference is applied before the save prompt. Answering "No" keeps it
                     // in memory for this session only.
-                    _refLogA.SetReference(startFreq, stepFreq, -(float)refAtt0, -(float)refAtt1, _calA00, _calA40);
+                    _refLogA.SetReference(startFreq, stepFreq, -(float)refAtt0, -(float)refAtt1, calA00, calA40);
 
                     // ks and zs are only logged, as the entry at one fifth of the points and as
                     // medians. They do not feed the stored reference.
-                    ks = Enumerable.Range(0, numberOfPoints).Select(arg => -(float)refAtt1 / ((double)_calA00[arg] - (double)_calA40[arg])).ToArray();
+                    ks = Enumerable.Range(0, numberOfPoints).Select(arg => -(float)refAtt1 / ((double)calA00[arg] - (double)calA40[arg])).ToArray();
                 }
                 else
                 {
                     SetAttValue(hWnd, refAtt0);
-                    RunSweep(false, startFreq, stepFreq, _calA00);
+                    RunSweep(false, startFreq, stepFreq, calA00);
                     if (_isStopRequested)
                     {
                         return;
                     }
 
                     SetAttValue(hWnd, refAtt1);
-                    RunSweep(false, startFreq, stepFreq, _calA40);
+                    RunSweep(false, startFreq, stepFreq, calA40);
                     if (_isStopRequested)
                     {
                         return;
                     }
 
-                    _refLinA.SetReference(startFreq, stepFreq, -(float)refAtt0, -(float)refAtt1, _calA00, _calA40);
+                    _refLinA.SetReference(startFreq, stepFreq, -(float)refAtt0, -(float)refAtt1, calA00, calA40);
 
-                    ks = Enumerable.Range(0, numberOfPoints).Select(arg => -10 / (20 * Math.Log10((double)_calA40[arg] / _calA00[arg]))).ToArray();
+                    ks = Enumerable.Range(0, numberOfPoints).Select(arg => -10 / (20 * Math.Log10((double)calA40[arg] / calA00[arg]))).ToArray();
                 }
 
-                var zs = Enumerable.Range(0, numberOfPoints).Select(arg => _calA00[arg]).ToArray();
+                var zs = Enumerable.Range(0, numberOfPoints).Select(arg => calA00[arg]).ToArray();
 
                 // With the default 2001 points this is index 400.
                 var i = numberOfPoints / 5;
@@ -715,8 +715,7 @@ namespace RALLETO
             var ver = _nwt.FwVersion;
             var fwVariant = _nwt.FwVariant;
 
-            string fwName = string.Format("_ref{0}-{1:x2}{2:x2}.xml", type, ver, fwVariant);
-            return fwName;
+            return string.Format("_ref{0}-{1:x2}{2:x2}.xml", type, ver, fwVariant);
         }
 
         /// <summary>
@@ -738,9 +737,9 @@ namespace RALLETO
             Win32MessageBox(hWnd, string.Format("Prepare {0} dB...", value), "CALIBRATION", 0);
         }
 
-        private void SetAtt(byte fwportb)
+        private void SetAtt(byte code)
         {
-            _nwt.Execute(new NwtCommandATT(fwportb), LogCommandResult);
+            _nwt.Execute(new NwtCommandATT(code), LogCommandResult);
             _nwt.Execute(new NwtCommandStatus(), (cmd, success) =>
             {
                 LogCommandResult(cmd, success);
@@ -826,25 +825,19 @@ namespace RALLETO
 
             ThreadPool.QueueUserWorkItem(state =>
             {
-                Action action1 = null;
                 try
                 {
                     action.Invoke();
                 }
                 finally
                 {
-                    if (action1 == null)
+                    BeginInvoke(new Action(() =>
                     {
-                        action1 = () =>
-                        {
-                            btnStop.Enabled = false;
-                            txtStartFreq.Enabled = txtStopFreq.Enabled = txtSamples.Enabled = btnSweep.Enabled = btnSingle.Enabled = btnCalibrate.Enabled = true;
-                            cbxAtt.Enabled = _hasAtt;
-                            cbxDetector.Enabled = _hasLin;
-                        };
-                    }
-
-                    BeginInvoke(action1);
+                        btnStop.Enabled = false;
+                        txtStartFreq.Enabled = txtStopFreq.Enabled = txtSamples.Enabled = btnSweep.Enabled = btnSingle.Enabled = btnCalibrate.Enabled = true;
+                        cbxAtt.Enabled = _hasAtt;
+                        cbxDetector.Enabled = _hasLin;
+                    }));
                 }
             });
         }
@@ -855,28 +848,28 @@ namespace RALLETO
         /// </summary>
         private void toolCbxSerialPort_DropDown(object sender, EventArgs e)
         {
-            var itemsType1 = new HashSet<string>(toolCbxSerialPort.Items.Cast<string>());
+            var vanishedPorts = new HashSet<string>(toolCbxSerialPort.Items.Cast<string>());
 
-            var itemsType2 = new HashSet<string>();
+            var newPorts = new HashSet<string>();
             var ports = SerialPort.GetPortNames();
             foreach (var item in ports)
             {
-                if (itemsType1.Contains(item))
+                if (vanishedPorts.Contains(item))
                 {
-                    itemsType1.Remove(item);
+                    vanishedPorts.Remove(item);
                 }
-                else if (!itemsType2.Contains(item))
+                else if (!newPorts.Contains(item))
                 {
-                    itemsType2.Add(item);
+                    newPorts.Add(item);
                 }
             }
 
-            foreach (var item in itemsType2)
+            foreach (var item in newPorts)
             {
                 toolCbxSerialPort.Items.Add(item);
             }
 
-            foreach (var item in itemsType1)
+            foreach (var item in vanishedPorts)
             {
                 toolCbxSerialPort.Items.Remove(item);
             }
@@ -1042,7 +1035,7 @@ namespace RALLETO
             this.txtVfoFreq = new System.Windows.Forms.TextBox();
             this.btnVfoSet = new System.Windows.Forms.Button();
             this.mainMenu = new System.Windows.Forms.MainMenu(this.components);
-            this.menuItem1 = new System.Windows.Forms.MenuItem();
+            this.menuItemFile = new System.Windows.Forms.MenuItem();
             this.toolStrip = new RALLETO.Controls.ToolStripEx();
             this.toolCbxSerialPort = new System.Windows.Forms.ToolStripComboBox();
             this.toolBtnConnect = new System.Windows.Forms.ToolStripButton();
@@ -1389,12 +1382,12 @@ namespace RALLETO
             // mainMenu
             // 
             this.mainMenu.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
-            this.menuItem1});
+            this.menuItemFile});
             // 
-            // menuItem1
+            // menuItemFile
             // 
-            this.menuItem1.Index = 0;
-            this.menuItem1.Text = "File";
+            this.menuItemFile.Index = 0;
+            this.menuItemFile.Text = "File";
             // 
             // toolStrip
             // 
