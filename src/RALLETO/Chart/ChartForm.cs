@@ -9,7 +9,6 @@ namespace RALLETO.Chart
     internal class ChartForm : RALLETO.Render.RenderForm
     {
         public ChartForm()
-            : base()
         {
             this.StartPosition = FormStartPosition.CenterScreen;
            
@@ -93,7 +92,7 @@ namespace RALLETO.Chart
             {
                 //only goes 20x shallow
                 zoomFactor = zoomFactor >= 20 ? 20 : zoomFactor + 0.2f;
-                zoomFactor = (float)System.Math.Round((double)zoomFactor, 2, MidpointRounding.AwayFromZero);
+                zoomFactor = (float)Math.Round(zoomFactor, 2, MidpointRounding.AwayFromZero);
             }
 
             _renderer.ZoomFactor = zoomFactor;

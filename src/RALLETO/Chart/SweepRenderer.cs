@@ -36,13 +36,7 @@ namespace RALLETO.Chart
 
         ALBEMEX.Vector2f _cameraCenter ;
 
-        event EventHandler _eventHandler;
-
-        public event EventHandler RenderRequest
-        {
-            add { _eventHandler = (EventHandler)Delegate.Combine(_eventHandler, value); }
-            remove { _eventHandler = (EventHandler)Delegate.Remove(_eventHandler, value); }
-        }
+        public event EventHandler RenderRequest;
 
         decimal _xdiv = 20;
 
@@ -265,16 +259,16 @@ namespace RALLETO.Chart
             _renderTarget.DrawLine(new Vector2f(win.Right, win.Top), new Vector2f(win.Right, win.Bottom), brush2);
 
 
-            for (int i = 0; (decimal)i < _ydiv; i++)
+            for (int i = 0; i < _ydiv; i++)
             {
-                float y = (float)(win.Top + (height) * i / (double)(double)_ydiv);
+                float y = (float)(win.Top + (height) * i / (double)_ydiv);
 
                 _renderTarget.DrawLine(new Vector2f(win.Left, y), new Vector2f(win.Right, y), brush2, 1, _strokeStyle);
             }
 
-            for (int i = 0; (decimal)i < _xdiv; i++)
+            for (int i = 0; i < _xdiv; i++)
             {
-                float x = (float)(win.Left + (width) * i / (double)(double)_xdiv);
+                float x = (float)(win.Left + (width) * i / (double)_xdiv);
 
                 _renderTarget.DrawLine(new Vector2f(x, win.Top), new Vector2f(x, win.Bottom), brush2, 1, _strokeStyle);
             }
@@ -286,12 +280,12 @@ namespace RALLETO.Chart
             nfi.NumberGroupSeparator = " ";
 
             float fontSize = _textFormatRight.GetFontSize();
-            for (int i = 0; (decimal)i <= _ydiv; i++)
+            for (int i = 0; i <= _ydiv; i++)
             {
-                float y = (float)(win.Top + (height * i) / (double)(double)_ydiv);
+                float y = (float)(win.Top + (height * i) / (double)_ydiv);
 
                 //分度 * 标准 //分度不管怎么变， y值还是一样的maxY - minY/分度 * Y
-                decimal value = _minY + (_maxY - _minY) * (_ydiv - (decimal)i) / (_ydiv);
+                decimal value = _minY + (_maxY - _minY) * (_ydiv - i) / (_ydiv);
 
                 _renderTarget.DrawText(
                     formatValueY(value, 3, nfi),
@@ -304,9 +298,9 @@ namespace RALLETO.Chart
 
             fontSize = _textFormatCenter.GetFontSize();
 
-            for (int i = 0; (decimal)i <= _xdiv; i++)
+            for (int i = 0; i <= _xdiv; i++)
             {
-                float x = (float)(win.Left + (width * i) / (double)(double)_xdiv);
+                float x = (float)(win.Left + (width * i) / (double)_xdiv);
                 // Odd-numbered X labels drop one line so neighbouring labels do not overlap.
                 float dy = (i & 1) != 0 ? fontSize : 0;
 
@@ -444,7 +438,7 @@ namespace RALLETO.Chart
                 //spectrum O(1)
                 if (magnitudes.Length == 1)
                 {
-                    Vector2f v1 = new Vector2f(win.Left, win.Top - ((float)magnitudes[0] - maxY) * h2v);
+                    Vector2f v1 = new Vector2f(win.Left, win.Top - (magnitudes[0] - maxY) * h2v);
                     Vector2f v2 = new Vector2f(win.Right, v1.Y);
 
                     _renderTarget.DrawLine(v1, v2, brush, lineSize);
@@ -452,7 +446,7 @@ namespace RALLETO.Chart
                 }
 
                 //spectroscopy O(n)
-                Vector2f start = new Vector2f(win.Left, win.Top - ((float)magnitudes[0] - maxY) * h2v);
+                Vector2f start = new Vector2f(win.Left, win.Top - (magnitudes[0] - maxY) * h2v);
                 Vector2f[] vfs = new Vector2f[magnitudes.Length - 1];
 
                 for (int i = 0; i < vfs.Length; i++)
@@ -462,7 +456,7 @@ namespace RALLETO.Chart
                     if (i == _scanIndex)
                         vfs[i] = new Vector2f(float.NaN, float.NaN);
                     else
-                        vfs[i] = new Vector2f(win.Left + (i + 1) * stepX, win.Left - ((float)magnitudes[i + 1] - maxY) * h2v);
+                        vfs[i] = new Vector2f(win.Left + (i + 1) * stepX, win.Left - (magnitudes[i + 1] - maxY) * h2v);
                 }
 
                 //draw line
@@ -523,13 +517,13 @@ namespace RALLETO.Chart
 
                 float ix = win.Left + ((_scanIndex + 1) * stepX);
 
-                float size = (float)Math.Min(ix + 10, win.Right);
+                float scanRight = Math.Min(ix + 10, win.Right);
 
-                Rectangle2f gs = new Rectangle2f(ix, win.Top, size, win.Bottom);
+                Rectangle2f scanRect = new Rectangle2f(ix, win.Top, scanRight, win.Bottom);
 
                 ALBEMEX.Direct2D.D2D1SolidColorBrush b = _brushCache.GetBrush(new ALBEMEX.Color(0.5f, 0.5f, 0.7f, 0.3f));
 
-                _renderTarget.FillRectangle(gs, b);
+                _renderTarget.FillRectangle(scanRect, b);
             }
 
             if (TrackPos == null)
@@ -539,28 +533,26 @@ namespace RALLETO.Chart
 
             //config brush
             ALBEMEX.Direct2D.D2D1SolidColorBrush brush = _brushCache.GetBrush(new ALBEMEX.Color(0, 0, 0, 0.2f));
-            Vector2f ln = TrackPos.Value;
+            Vector2f trackPos = TrackPos.Value;
 
-            Vector2f p1 = new Vector2f(ln.X, 0);
+            Vector2f p1 = new Vector2f(trackPos.X, 0);
 
-            Vector2f p2 = new Vector2f(ln.X, _size.Y);
+            Vector2f p2 = new Vector2f(trackPos.X, _size.Y);
 
             _renderTarget.DrawLine(new Vector2f((int)p1.X, (int)p1.Y), new Vector2f((int)p2.X, (int)p2.Y), brush);
 
             // Index of the sample nearest the cursor, clamped to the array, so magnitudes[i] stays
             // in range.
-            int i = PointToIndex(ln);
+            int i = PointToIndex(trackPos);
 
             float mag = magnitudes[i];
 
             System.Globalization.NumberFormatInfo nfi =
                    (System.Globalization.NumberFormatInfo)System.Globalization.CultureInfo.InvariantCulture.NumberFormat.Clone();
             nfi.NumberGroupSeparator = " ";
-            decimal minx = _minX;
-            decimal maxx = _maxX;
             // Hz per sample. 0..11000 over 1101 samples gives 10 Hz, so i=5 reads 50 Hz.
-            decimal Steps = magnitudes.Length > 1 ? (maxx - minx) / (magnitudes.Length - 1) : new decimal(0);
-            decimal x = minx + i * Steps;
+            decimal step = magnitudes.Length > 1 ? (_maxX - _minX) / (magnitudes.Length - 1) : new decimal(0);
+            decimal x = _minX + i * step;
 
             // _sampleOffset shifts only the displayed sample number, not the index used for
             // lookup.
@@ -602,9 +594,9 @@ namespace RALLETO.Chart
 
             Color c = Color.FromR8G8B8A8(128, 0, 0, 160);
 
-            ALBEMEX.Direct2D.D2D1SolidColorBrush brush2_ = _brushCache.GetBrush(c);
+            ALBEMEX.Direct2D.D2D1SolidColorBrush markerBrush = _brushCache.GetBrush(c);
 
-            _renderTarget.DrawEllipse(new D2D1Ellipse(tp, 4, 4), brush2_, 2);
+            _renderTarget.DrawEllipse(new D2D1Ellipse(tp, 4, 4), markerBrush, 2);
         }
 
         /// <summary>
@@ -701,9 +693,9 @@ namespace RALLETO.Chart
 
             _sync_magData = magData;
 
-            if (_eventHandler != null)
+            if (RenderRequest != null)
             {
-                _eventHandler(this, EventArgs.Empty);
+                RenderRequest(this, EventArgs.Empty);
             }
         }
 
@@ -723,9 +715,9 @@ namespace RALLETO.Chart
             this._maxY = maxy;
             this._labely = labely;
             _sampleOffset = sampleOffset;
-            if (_eventHandler != null)
+            if (RenderRequest != null)
             {
-                _eventHandler(this, EventArgs.Empty);
+                RenderRequest(this, EventArgs.Empty);
             }
         }
 
