@@ -79,12 +79,9 @@ namespace RALLETO.NWT
                 const int dbm1 = -10;
                 const int dbm2 = -40;
 
-                var d = dbm2 - dbm1;
-                var i = d / (double)(value2 - value1);
+                var defaultSlope = (dbm2 - dbm1) / (double)(value2 - value1);
 
-                var v = value1;
-
-                var result = (value - v) * i;
+                var result = (value - value1) * defaultSlope;
                 return (float)result + dbm1;
             }
 
@@ -92,9 +89,9 @@ namespace RALLETO.NWT
             var r = _refXX - _ref00;
             // If both calibration readings at this index are equal, the divisor is zero and the
             // result is infinite or NaN.
-            var x = r / (_calXX[index] - (double)_cal00[index]);
+            var slope = r / (_calXX[index] - (double)_cal00[index]);
             var x0 = _cal00[index];
-            var logValue = (value - x0) * x;
+            var logValue = (value - x0) * slope;
 
             return (float)logValue + _ref00;
         }
@@ -116,11 +113,11 @@ namespace RALLETO.NWT
 
             var index = FindIndex(freq);
             var r = _refXX - _ref00;
-            var x = r / (BASE * Math.Log10(_calXX[index] / (double)_cal00[index]));
+            var scale = r / (BASE * Math.Log10(_calXX[index] / (double)_cal00[index]));
             double x0 = _cal00[index];
 
             // Scales 20*log10 of the ratio so that cal00 maps to ref00 and calXX maps to refXX.
-            var linValue = BASE * Math.Log10(value / x0) * x;
+            var linValue = BASE * Math.Log10(value / x0) * scale;
             return (float)linValue + _ref00;
         }
 

@@ -44,11 +44,11 @@ namespace RALLETO.Render
         {
             if (_brushCache.ContainsKey(color))
                 return _brushCache[color];
-            var oto255 = 1 / 255f;
-            var a = ((color >> 24) & 0xFF) * oto255;
-            var r = ((color >> 16) & 0xFF) * oto255;
-            var g = ((color >> 8) & 0xFF) * oto255;
-            var b = (color & 0xFF) * oto255;
+            var inv255 = 1 / 255f;
+            var a = ((color >> 24) & 0xFF) * inv255;
+            var r = ((color >> 16) & 0xFF) * inv255;
+            var g = ((color >> 8) & 0xFF) * inv255;
+            var b = (color & 0xFF) * inv255;
             Color dxcolor = new Color(r, g, b, a);
             // Only partly transparent colours go through explicit brush properties with opacity 1.
             // Fully opaque colours take the simpler overload.
