@@ -63,19 +63,19 @@ namespace ALBEMEX
             var i = (int)Math.Floor(h);
             var f = h - i;
 
-            var q = v * (1f - s);
-            var m = v * (1f - s * f);
-            var n = v * (1f - s * (1f - f));
+            var p = v * (1f - s);
+            var q = v * (1f - s * f);
+            var t = v * (1f - s * (1f - f));
 
             switch (i)
             {
-                case 0: return new Color(v, n, q);
-                case 1: return new Color(m, v, q);
-                case 2: return new Color(q, v, n);
-                case 3: return new Color(q, m, v);
-                case 4: return new Color(n, q, v);
+                case 0: return new Color(v, t, p);
+                case 1: return new Color(q, v, p);
+                case 2: return new Color(p, v, t);
+                case 3: return new Color(p, q, v);
+                case 4: return new Color(t, p, v);
                 // Covers sector 5 and any value outside 0 to 4, such as a negative hue.
-                default: return new Color(v, q, m);
+                default: return new Color(v, p, q);
             }
         }
 

@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 namespace ALBEMEX
 {
     /// <summary>
-    /// IUknown interface.
+    /// IUnknown interface.
     /// </summary>
     [Guid("00000000-0000-0000-C000-000000000046")]
     interface IUnknown

@@ -97,7 +97,7 @@ namespace ALBEMEX.DirectWrite
         }
 
         /// <summary>
-        /// These length helpers are private, and neither is called in the code shown.
+        /// These length helpers are private, and nothing calls them.
         /// </summary>
         private unsafe int GetFontFamilyNameLength()
         {
