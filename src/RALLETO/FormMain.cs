@@ -656,7 +656,7 @@ namespace RALLETO
 
                     // ks and zs are only logged, as the entry at one fifth of the points and as
                     // medians. They do not feed the stored reference.
-                    ks = Enumerable.Range(0, numberOfPoints).Select(arg => -(float)refAtt1 / ((double)calA00[arg] - (double)calA40[arg])).ToArray();
+                    ks = Enumerable.Range(0, numberOfPoints).Select(arg => -(float)refAtt1 / (calA00[arg] - (double)calA40[arg])).ToArray();
                 }
                 else
                 {
@@ -756,9 +756,7 @@ namespace RALLETO
         {
             int i;
 
-            float[] draw;
-
-            draw = new float[data.Length];
+            float[] draw = new float[data.Length];
             for (i = 0; i < draw.Length; i++)
             {
                 draw[i] = float.NaN;
